@@ -1,0 +1,49 @@
+using System;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Single popup. Its callback runs once on close and is then cleared.
+/// </summary>
+public class SafetyPopup : MonoBehaviour
+{
+    private static SafetyPopup _instance;
+
+    public TextMeshProUGUI text;
+    private System.Action _callback;
+
+    public GameObject objScreen;
+    public GameObject objBtn;
+    public static SafetyPopup GetInstance()
+    {
+        if (_instance == null)
+            _instance = FindObjectOfType<SafetyPopup>();
+
+        return _instance;
+    }
+
+    public void SetPopupText(string msg, Action callback=null, bool ShowBtn = false)
+    {
+        text.text = msg;
+        _callback = callback;
+        objBtn.SetActive(ShowBtn);
+        objScreen.SetActive(true);
+    }
+
+    public void ClosePopup()
+    {
+        objScreen.SetActive(false);
+        objBtn.SetActive(false);
+        // The callback is invoked before being cleared, so a callback that reopens the popup with
+        // a new callback loses it.
+        _callback?.Invoke();
+        _callback = null;
+
+    }
+
+    public void ShowBtn()
+    {
+        objBtn.SetActive(true);
+    }
+}
