@@ -28,14 +28,14 @@ public class InteractionControl : CommonRayInteract
 
 
 
-    public void CallQuiz(string text, string special1, string special2, float narrLen, System.Action callback)
+    public void CallQuiz(string text, string special1, string special2, float narrLen, System.Action callback = null)
     {
         _interationManager.Event_Quiz(text, special1, special2, narrLen, callback);
     }
     /// <summary>
     /// special1 is last and defaults to an empty string so existing callers need not pass it.
     /// </summary>
-    public void CallOX(string text, string special2, float narrLen, System.Action callback, string special1 = "")
+    public void CallOX(string text, string special2, float narrLen, System.Action callback = null, string special1 = "")
     {
         _interationManager.Event_OX(text, special2, narrLen, callback, special1);
     }
@@ -45,7 +45,7 @@ public class InteractionControl : CommonRayInteract
     }
 
 
-    public void CallNarr(string charaterName, string txt, System.Action callback) {
+    public void CallNarr(string charaterName, string txt, System.Action callback = null) {
         _interationManager.EventNarr(charaterName, txt, callback);
     }
     public void CallNarrOn() {

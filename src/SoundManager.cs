@@ -129,7 +129,7 @@ public class SoundManager : MonoBehaviour
     /// earlier wait is not stopped, so if its clip was still playing, its callback also runs when
     /// the new clip ends.
     /// </summary>
-    public void PlayNarr(string key, bool auto, System.Action callback )
+    public void PlayNarr(string key, bool auto = true, System.Action callback = null)
     {
         Debug.Log("narr key : " + key + ", Exists : " + dicAudioNarr.ContainsKey(key));
         audioNarr.clip = dicAudioNarr[key];
