@@ -77,7 +77,8 @@ namespace UnityEngine
     /// <summary> A UI transform: anchoredPosition is the local x/y (anchors at the parent's centre). </summary>
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100, 100);
+        /// <summary> Zero until the scene sizes it, so only sized graphics cover others. </summary>
+        public Vector2 sizeDelta = Vector2.zero;
         public Vector2 anchoredPosition
         {
             get => new Vector2(localPosition.x, localPosition.y);

@@ -3,6 +3,7 @@
 // a Button (active, enabled and interactable), selecting its object in the EventSystem.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -40,6 +41,7 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
+        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -64,13 +66,46 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary> What a click does: nothing unless active, enabled and interactable. </summary>
+        /// <summary>
+        /// What a click does: nothing unless the button is active, enabled and interactable, every
+        /// CanvasGroup above it lets rays through, and no graphic drawn later covers its centre.
+        /// </summary>
         public bool Press()
         {
-            if (!isActiveAndEnabled || !interactable) return false;
+            if (!isActiveAndEnabled || !interactable || Covered()) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && (!g.blocksRaycasts || !g.interactable)) return false;
+            }
             EventSystems.EventSystem.current.currentSelectedGameObject = gameObject;
             onClick.Invoke();
             return true;
+        }
+
+        bool Covered()
+        {
+            var drawn = new List<Transform>();
+            void Walk(Transform t)
+            {
+                drawn.Add(t);
+                foreach (Transform c in t.children) if (c.gameObject.activeSelf) Walk(c);
+            }
+            Walk(transform.root);
+            Vector3 p = transform.position;
+            return drawn.Skip(drawn.IndexOf(transform) + 1).Any(t =>
+            {
+                Graphic g = t.GetComponent<Graphic>();
+                if (g == null || !g.raycastTarget || !g.enabled || !(t is RectTransform r) || IsBelow(t)) return false;
+                Vector3 c = t.position, s = t.lossyScale;
+                return Math.Abs(p.x - c.x) <= r.sizeDelta.x * s.x / 2 && Math.Abs(p.y - c.y) <= r.sizeDelta.y * s.y / 2;
+            });
+        }
+
+        bool IsBelow(Transform t)
+        {
+            for (; t != null; t = t.parent) if (t == transform) return true;
+            return false;
         }
     }
 
