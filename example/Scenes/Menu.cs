@@ -17,7 +17,7 @@ namespace Example
             ScriptManager scripts = Obj("ScriptManager").Add<ScriptManager>();
             GameObject canvas = UI("Canvas");
             Text("Title", canvas, "Menu");
-            string[] ids = Directory.GetDirectories(Resources.Root).Select(Path.GetFileName)
+            string[] ids = !Directory.Exists(Resources.Root) ? new string[0] : Directory.GetDirectories(Resources.Root).Select(Path.GetFileName)
                 .Where(id => File.Exists(Path.Combine(Resources.Root, id, id + ".json"))).OrderBy(id => id).ToArray();
             for (int i = 0; i < ids.Length; i++)
             {
