@@ -70,9 +70,12 @@ namespace Example
             Component c = go.GetComponents<Component>().FirstOrDefault(x => TypeNames(x.GetType()).Contains(parts[0]))
                 ?? throw new ArgumentException($"no {parts[0]} on {go.name}");
             MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length)
+                .Where(x => x.Name == parts[1] && x.GetParameters().Length >= args.Length)
+                .OrderBy(x => x.GetParameters().Length).FirstOrDefault()
                 ?? throw new ArgumentException($"no {target}({args.Length})");
-            object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            // A parameter left out gets its default, or null (an event's data the scripts don't read).
+            object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType)
+                : p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
             m.Invoke(c, values);
         }
 
@@ -111,6 +114,9 @@ namespace Example
                         AudioSource a when a.isPlaying => "playing " + string.Join(", ", a.Sounding),
                         Animator a when a.state != null => $"animator {a.state} {a.normalizedTime:0.##}" + (a.speed == 0 ? " paused" : ""),
                         ParticleSystem p when p.isPlaying => "particles playing",
+                        Outline o when o.enabled => "outline",
+                        Renderer r => $"color {r.material.color}",
+                        Rigidbody r => $"at {r.transform.position}" + (r.isKinematic ? " kinematic" : ""),
                         _ => null
                     };
                     if (what != null) sb.AppendLine($"{path}: {what}");

@@ -53,7 +53,8 @@ public class OVRScreenFadeCustom : OVRScreenFade
         float start = currentAlpha;
         float elapsed = 0;
 
-        while (elapsed < fadeTime)
+        // The small margin keeps float sums of frame times from adding a frame.
+        while (elapsed + 0.0001f < fadeTime)
         {
             yield return null;
             elapsed += Time.unscaledDeltaTime;

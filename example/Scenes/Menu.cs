@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -8,7 +9,8 @@ namespace Example
     {
         /// <summary>
         /// The lesson menu: the ScriptManager and a button "Lesson_&lt;id&gt;" for each lesson script
-        /// Resources/&lt;id&gt;/&lt;id&gt;.json, wired to ScriptManager.LoadScript(id).
+        /// Resources/&lt;id&gt;/&lt;id&gt;.json, wired to ScriptManager.LoadScript(id), with MenuPointer flipping its
+        /// front image to the back on hover and pulsing it when pressed.
         /// </summary>
         static void Build_Menu()
         {
@@ -22,7 +24,11 @@ namespace Example
             for (int i = 0; i < ids.Length; i++)
             {
                 string id = ids[i];
-                Button("Lesson_" + id, canvas, () => scripts.LoadScript(id), id).transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+                Button b = Button("Lesson_" + id, canvas, () => scripts.LoadScript(id), id);
+                b.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+                MenuPointer p = b.gameObject.Add<MenuPointer>().With("img", Image("Front", b.gameObject, "lesson_" + id).gameObject)
+                    .With("img_back", Image("Back", b.gameObject, "lesson_" + id + "_back").gameObject.Inactive());
+                b.onClick.AddListener(p.BtnEFT);
             }
         }
     }

@@ -134,7 +134,8 @@ namespace UnityEngine
             set { file = value; values = null; }
         }
 
-        static JObject Values => values ??= File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
+        /// <summary> Strings stay strings: a date string (LCDate) is not read back as a date. </summary>
+        static JObject Values => values ??= File.Exists(FilePath) ? JObject.Load(new JsonTextReader(new StringReader(File.ReadAllText(FilePath))) { DateParseHandling = DateParseHandling.None }) : new JObject();
 
         static void Set(string key, JToken value)
         {

@@ -19,7 +19,8 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal Task task;
-        public override bool isDone { get => task.IsCompleted; internal set { } }
+        /// <summary> While a request is in flight each frame gives it up to a frame's real time (1/60 s), as Unity's frames take real time. </summary>
+        public override bool isDone { get => task.IsCompleted || ((IAsyncResult)task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1f / 60)); internal set { } }
     }
 
     public class UnityWebRequest : IDisposable

@@ -33,7 +33,11 @@ namespace UnityEngine
         /// <summary> Destroys everything and clears time, input and scenes' state, for a new run. </summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects) g.destroyed = true;
+            foreach (GameObject g in objects)
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             objects.Clear();
             toDestroy.Clear();
             coroutines.Clear();

@@ -98,7 +98,7 @@ namespace UnityEngine.UI
                 Graphic g = t.GetComponent<Graphic>();
                 if (g == null || !g.raycastTarget || !g.enabled || !(t is RectTransform r) || IsBelow(t)) return false;
                 Vector3 c = t.position, s = t.lossyScale;
-                return Math.Abs(p.x - c.x) <= r.sizeDelta.x * s.x / 2 && Math.Abs(p.y - c.y) <= r.sizeDelta.y * s.y / 2;
+                return Math.Abs(p.x - c.x) < r.sizeDelta.x * s.x / 2 && Math.Abs(p.y - c.y) < r.sizeDelta.y * s.y / 2;
             });
         }
 
