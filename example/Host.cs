@@ -111,6 +111,7 @@ namespace Example
                         Button b when !b.interactable || !b.enabled => "button (not interactable)",
                         CanvasGroup cg => $"alpha {cg.alpha:0.##}",
                         OVRScreenFade f => $"fade {f.currentAlpha:0.##}",
+                        Camera cam => $"camera facing {cam.transform.eulerAngles}",
                         AudioSource a when a.isPlaying => "playing " + string.Join(", ", a.Sounding),
                         Animator a when a.state != null => $"animator {a.state} {a.normalizedTime:0.##}" + (a.speed == 0 ? " paused" : ""),
                         ParticleSystem p when p.isPlaying => "particles playing",

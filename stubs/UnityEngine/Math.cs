@@ -14,7 +14,7 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
+        public override string ToString() => $"({Vector3.F(x)}, {Vector3.F(y)})";
     }
 
     public struct Vector3
@@ -48,7 +48,8 @@ namespace UnityEngine
             get => i == 0 ? x : i == 1 ? y : z;
             set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
         }
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
+        public override string ToString() => $"({F(x)}, {F(y)}, {F(z)})";
+        internal static string F(float v) => Math.Round(v, 2) == 0 ? "0" : v.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public struct Quaternion
