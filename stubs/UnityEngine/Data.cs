@@ -83,7 +83,7 @@ namespace UnityEngine
                 var list = new List<MemberInfo>();
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                     list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized));
+                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.Attributes & FieldAttributes.NotSerialized) == 0));
                 return list;
             }
 
