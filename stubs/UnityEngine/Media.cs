@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool playOnAwake;
         public float time;
         bool playing, paused;
         readonly List<(AudioClip clip, float left)> oneShots = new List<(AudioClip, float)>();

@@ -175,7 +175,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool playOnAwake;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
