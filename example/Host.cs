@@ -16,12 +16,16 @@ namespace Example
     /// </summary>
     public static class Host
     {
-        /// <summary> A fresh run in the named scene. </summary>
+        /// <summary>
+        /// A fresh run: the licence screen, whose start button leads to the named scene (License
+        /// itself leads to Menu).
+        /// </summary>
         public static void Start(string scene)
         {
             if (Player.Scenes.Count == 0) Scenes.Register();
             Player.Reset();
-            Player.Open(scene);
+            Scenes.Next = scene == "License" ? "Menu" : scene;
+            Player.Open("License");
         }
 
         /// <summary> Runs one command and returns what it prints (log lines included). </summary>

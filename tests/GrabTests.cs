@@ -1,4 +1,3 @@
-using Example;
 using Obi;
 using UnityEngine;
 using Xunit;
@@ -16,7 +15,7 @@ namespace Tests
         [Fact]
         public void HandGrabsACandidateCarriesItAndThrowsIt()
         {
-            Host.Start("Grab");
+            Enter("Grab");
             Do("move LeftHandAnchor 0 1 0.6", "wait 0.1");
             Assert.True(C<Outline>("Safety_pin").enabled);
             OVRInput.SetPose(OVRInput.Controller.LTouch, Vector3.zero, Quaternion.Euler(0, 90, 0), new Vector3(1, 2, 3), new Vector3(0, 0, 1));
@@ -43,7 +42,7 @@ namespace Tests
         [Fact]
         public void NearestCandidateIsTakenAndOnlyTheLeftHandMirrorsTheSnap()
         {
-            Host.Start("Grab");
+            Enter("Grab");
             Do("move RightHandAnchor 0 1 0.6", "wait 0.1", "move RightHandAnchor -0.02 1 0.6", "wait 0.1", Grip("R", 1), "wait 0.1");
             Assert.True(C<Outline>("Cup").enabled);
             Assert.Same(C<OVRGrabberCustom>(R), C<OVRGrabbableCustom>("Safety_pin").grabbedBy);
@@ -54,7 +53,7 @@ namespace Tests
         [Fact]
         public void GripBetweenThresholdsChangesNothingAndAPlainCupKeepsHandAndOutline()
         {
-            Host.Start("Grab");
+            Enter("Grab");
             Do("move RightHandAnchor -0.15 1 0.6", "wait 0.1", Grip("R", 0.5f), "wait 0.1");
             var cup = C<OVRGrabbableCustom>("Cup");
             Assert.False(cup.isGrabbed);
@@ -70,7 +69,7 @@ namespace Tests
         [Fact]
         public void HandleGrabsItsParentWhichTheOtherHandCanTake()
         {
-            Host.Start("Grab");
+            Enter("Grab");
             var ext = C<OVRGrabbableCustom>("Extinguisher");
             Do("move RightHandAnchor 0.3 1.2 0.6", "wait 0.1");
             Assert.True(C<Outline>("Handle").enabled);
@@ -91,7 +90,7 @@ namespace Tests
         [Fact]
         public void AttachFlagsAndAfterKinematicSwitchTheBody()
         {
-            Host.Start("Grab");
+            Enter("Grab");
             var hose = C<OVRGrabbableCustom>("Hose");
             Rigidbody rb = C<Rigidbody>("Hose");
             Do("move LeftHandAnchor 0.6 1 0.6", "wait 0.1", Grip("L", 1), "move RightHandAnchor 0.6 1 0.6", "wait 0.1", Grip("R", 1), "wait 0.1");
@@ -117,7 +116,7 @@ namespace Tests
         [Fact]
         public void FluidFollowsItsCentreTakesRandomVelocityAndBlinksTheWall()
         {
-            Host.Start("Fluid");
+            Enter("Fluid");
             Do("wait 0.1");
             Near(new Vector3(0.1f, 1.6f, 2), Pos("COM"));
             Do("key Space", "wait 1");

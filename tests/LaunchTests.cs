@@ -1,4 +1,3 @@
-using Example;
 using Xunit;
 
 namespace Tests
@@ -8,7 +7,7 @@ namespace Tests
         [Fact]
         public void StartUnityChecksFadesShowsTheBarAndLoadsMenu()
         {
-            string output = RunProgram("Start Start_Unity", "wait 1\nshow\nwait 7\nshow\nquit\n");
+            string output = RunProgram("Start Start_Unity", "wait 1\nclick BtnStart\nwait 3\nshow\nwait 7\nshow\nquit\n");
             string[] shows = output.Split("scene ");
             Assert.Contains("\"접근성 정보 확인중입니다\"", shows[1]);
             Assert.Contains("LoadingBG: alpha 1", shows[1]);
@@ -21,7 +20,7 @@ namespace Tests
         [Fact]
         public void WithoutStartUnityTheErrorShowsAndNothingLoads()
         {
-            Host.Start("Start");
+            Enter("Start");
             Do("wait 6");
             string screen = Show();
             Assert.StartsWith("scene Start", screen);

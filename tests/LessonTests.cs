@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.RegularExpressions;
-using Example;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +15,7 @@ namespace Tests
             + ";call GasValve1 Gasstove_Valve.Select;call GasValve2 Gasstove_Valve.Select;wait 1.1"
             + ";move Plug1 2.7 0.3 0.5;move Plug2 2.9 0.3 0.5;wait 0.1;call Switch SwitchObject.OnSwitch").Split(';');
 
-        internal static void Tab(int n) { Host.Start("51"); Do(Play.Take(n).Prepend("key Tab").ToArray()); }
+        internal static void Tab(int n) { Enter("51"); Do(Play.Take(n).Prepend("key Tab").ToArray()); }
 
         // Runs commands, returns steps started; each part matches the screen or "@path" is active and enabled; "!" negates.
         internal static string See(string commands, params string[] parts)
@@ -34,7 +33,7 @@ namespace Tests
         [Fact]
         public void PlaybackFromMenuAndFromTab()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             string steps = See("wait 2;click Lesson_51;wait 1", "fade 0.5") + " " + See("wait 19.5;" + string.Join(";", Play.Skip(1)) + ";wait 5.5", "^scene Menu");
             Assert.Equal(string.Join(" ", Enumerable.Range(1, 31)), steps);
             Tab(0);
@@ -45,7 +44,7 @@ namespace Tests
         [Fact]
         public void Speech()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             See("click Lesson_51;wait 5.3", "\"오늘.{5,15}\"\n.*portrait_선생님");
             Assert.Equal("3", See("wait 3.3", "넘어졌어! 어떡해!\"\n.*portrait_민지", "!playing na"));
             Assert.Equal("4", See("wait 1.8", "A_51_Surprise 1.02 paused"));
@@ -110,7 +109,7 @@ namespace Tests
         [Fact]
         public void SoundManager()
         {
-            Host.Start("51");
+            Enter("51");
             const string S = ";call SoundManager SoundManager.";
             See(S + "LoadEffect 51" + S + "PlayEffect fire_alarm", "SoundManager: playing fire_alarm");
             See(S + "AllStop", "!fire_alarm");

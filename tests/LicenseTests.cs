@@ -37,7 +37,7 @@ namespace Tests
         public void AfterSevenDaysStartIsLockedUntilALicenceIsSaved()
         {
             PlayerPrefs.SetString("LCDate", DateTime.Now.AddDays(-8).ToString("o"));
-            Host.Start("License");
+            Host.Start("Menu");
             Do("wait 1");
             Assert.False(Obj("BtnStart").GetComponent<Button>().interactable);
             Assert.DoesNotContain("무료체험", Show());

@@ -1,5 +1,4 @@
 using System.Linq;
-using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,14 +14,14 @@ namespace Tests
 
         static void PauseInMenu()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("wait 2.5", "ovr One RTouch", "wait 1");
         }
 
         /// <summary> From the menu into lesson 51, paused while its first narration plays (returned). </summary>
         static string PauseInLesson()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("wait 2", "click " + Lesson);
             for (int i = 0; i < 100 && !Show().Contains("SoundManager: playing"); i++) Do("wait 0.1");
             string narr = Show().Split('\n').First(l => l.StartsWith("SoundManager: playing"));
@@ -53,7 +52,7 @@ namespace Tests
         [Fact]
         public void PressesWhileFadedOrInTransitionAreIgnoredAndMenuPausesAtAFixedPlace()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("wait 1", "ovr One RTouch", "wait 1.5");
             Assert.False(Shown(Menu));
             Do("ovr One RTouch", "wait 0.2", "ovr Two RTouch", "wait 0.5");
@@ -142,7 +141,7 @@ namespace Tests
         [Fact]
         public void PointingFlipsALessonButtonLeavingResetsAndPressingPulses()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("wait 2", $"call {Lesson} MenuPointer.OnPointerEnter null", "wait 0.6");
             Assert.Contains(Lesson + "/Back: image lesson_51_back", Show());
             Do($"call {Lesson} MenuPointer.OnPointerExit null");
@@ -161,7 +160,7 @@ namespace Tests
         [Fact]
         public void LeavingMidFlipStopsItWithTheFrontWhole()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("wait 2", $"call {Lesson} MenuPointer.OnPointerEnter null", "wait 0.1", $"call {Lesson} MenuPointer.OnPointerExit null", "wait 0.5");
             Assert.True(Obj(Lesson + "/Front").transform.localScale == Vector3.one);
             Assert.False(Shown(Lesson + "/Back"));

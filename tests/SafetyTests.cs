@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using Example;
 using Xunit;
 
 namespace Tests
@@ -17,7 +16,7 @@ namespace Tests
         /// <summary> Menu, the lesson's button, then the script up to the stage-0 gear pick. </summary>
         static void Open()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("click Canvas/Lesson_61", "wait 9");
         }
 
@@ -144,7 +143,7 @@ namespace Tests
         [Fact]
         public void SafetyEquipManagerKeepsCallbackAndEquipName()
         {
-            Host.Start("61");
+            Enter("61");
             Do("call SafetyEquipManager SafetyEquipManager.SetCurrectEquipName Goggles");
             SafetyEquipManager m = SafetyEquipManager.GetInstance();
             Assert.Equal("Goggles", m.currentEquipName);

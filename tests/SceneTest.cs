@@ -25,6 +25,15 @@ namespace Tests
 
         protected static GameObject Obj(string path) => Player.FindPath(path);
 
+        /// <summary> Starts the program in the scene: the licence screen first, passed with its own BtnStart. </summary>
+        protected static void Enter(string scene)
+        {
+            Host.Start(scene);
+            Do("wait 1", "click BtnStart");
+            for (int i = 0; i < 600 && Player.ActiveScene != scene; i++) Player.Step();
+            Assert.Equal(scene, Player.ActiveScene);
+        }
+
         /// <summary> Runs the program itself, with launch arguments and commands on its standard input. </summary>
         protected string RunProgram(string args, string input)
         {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,7 +10,7 @@ namespace Tests
         /// <summary> Opens the lesson from the menu and waits for its step. </summary>
         static void Lesson(string id, int step)
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("click Canvas/Lesson_" + id);
             Until("nCurIdx : " + step);
         }
@@ -49,7 +48,7 @@ namespace Tests
         [Fact]
         public void Story04ChildrenSitIdleWhenTheSceneStarts()
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("click Canvas/Lesson_41", "wait 3");
             string screen = Show();
             foreach (string c in new[] { "JaDoo: animator A_Common_Sit_JA_Idle", "MinJi: animator A_Common_Sit_MIN_Idle", "DolDol: animator A_Common_Sit_DOL_Idle", "YunSeok: animator A_Common_Sit_YUN_Idle" })
@@ -123,7 +122,7 @@ namespace Tests
         [Fact]
         public void IntroJadooWaitsThenPlaysWalksAndSetsHisFlag()
         {
-            Host.Start("Intro");
+            Enter("Intro");
             Do("wait 2.9");
             Assert.DoesNotContain("JaDoo", Show());
             Do("wait 0.2");

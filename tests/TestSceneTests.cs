@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Example;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ namespace Tests
         [Fact]
         public void TestButtonsOpenQuizOxLineAndDialogueBoxThroughInteractionControl()
         {
-            Host.Start("Test");
+            Enter("Test");
             Do("wait 1", "click TestUI/Btn1", "wait 1");
             Assert.Contains("Canvas/Quiz/Question: \"화재가 발생 했어요! 불이 난 것을 발견하면 어떻게 해야 할까요?\"", Show());
             Assert.Contains("Canvas/Quiz/Answer2/Text: \"불이야! 하고 큰소리로 외쳐요.\"", Show());
@@ -32,7 +31,7 @@ namespace Tests
         [Fact]
         public void QuizManagerShowsFireQuizAndExampleOxQuiz()
         {
-            Host.Start("Test");
+            Enter("Test");
             Do("wait 1.1");
             Assert.Contains("QuizManager/Quiz/Question: \"화재가 발생 했어요! 불이 난 것을 발견하면 어떻게 해야 할까요?\"", Show());
             Assert.False(Obj("QuizManager/Quiz/Answer3").activeSelf);
@@ -62,7 +61,7 @@ namespace Tests
         [Fact]
         public void DialogueSystemShowsLinesAndJsonManagerLoadsScript51()
         {
-            Host.Start("Test");
+            Enter("Test");
             Do("wait 0.1");
             Jsondata[] script = Obj("DialogueSystem").GetComponent<JsonManager>().data.parents;
             Assert.Equal("51", script[1].special1);
@@ -83,7 +82,7 @@ namespace Tests
         [Fact]
         public void TestLogShowsForTwoSecondsAndANewMessageRestartsTheTime()
         {
-            Host.Start("Test");
+            Enter("Test");
             Do("call TestLog TestLog.Log first", "wait 1.5");
             Assert.Contains("TestLog/Text: \"first\"", Show());
             Do("call TestLog TestLog.Log second", "wait 1");
@@ -95,7 +94,7 @@ namespace Tests
         [Fact]
         public void AniTestStartsJStory1AtFrame10AndLogsFrameCounts()
         {
-            Host.Start("Test");
+            Enter("Test");
             Assert.Equal("0.06666667", Do("wait 0.1", "call AniTest AniTest.AniPlay").Trim());
             Do("wait 1");
             Assert.Contains("AniTest: animator JStory1 0.27", Show());
@@ -106,9 +105,10 @@ namespace Tests
         [Fact]
         public void TrailerCameraTurnsThroughFiveYawSteps()
         {
-            Host.Start("Trailer");
+            Enter("Trailer");
             Transform cam = Obj("Main Camera").transform;
-            foreach ((string wait, float x, float y) in new (string, float, float)[] { ("2", 0, 324), ("1", 0, 335), ("2.5", 0, 22.5f), ("5", 0, 130), ("4", 6.6f, 180) })
+            // The frame that loaded the scene ran its first 1/60 s.
+            foreach ((string wait, float x, float y) in new (string, float, float)[] { ("1.98", 0, 324), ("1", 0, 335), ("2.5", 0, 22.5f), ("5", 0, 130), ("4", 6.6f, 180) })
             {
                 Do("wait " + wait);
                 Assert.Equal(x, cam.localEulerAngles.x, 0.5);
@@ -130,7 +130,7 @@ namespace Tests
         [Fact]
         public void DontDestroyObjKeepsTestLogAcrossASceneLoad()
         {
-            Host.Start("Test");
+            Enter("Test");
             Do("wait 1", "call Managers ScenesManager.LoadScene Trailer -", "wait 3", "call TestLog TestLog.Log kept");
             Assert.StartsWith("scene Trailer", Show());
             Assert.Contains("TestLog/Text: \"kept\"", Show());

@@ -1,5 +1,4 @@
 using System;
-using Example;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +29,7 @@ namespace Tests
         /// <summary> Menu button to the frame the job's step starts, the jobs before done. </summary>
         static void Reach(int job)
         {
-            Host.Start("Menu");
+            Enter("Menu");
             Do("click Canvas/Lesson_21");
             for (int i = 0; i < job; i++)
             {

@@ -7,11 +7,14 @@ namespace Example
 {
     public static partial class Scenes
     {
+        /// <summary> The scene that BtnStart loads, as the inspector holds it: the start's scene (Host.Start). </summary>
+        public static string Next = "Menu";
+
         /// <summary>
         /// The licence screen: LicenseMgr with the licence text and start/licence/exit buttons; the
         /// licence panel (inactive) with the no-licence part (four serial boxes, confirm), the licensed
         /// part and the KeyPad (0-9, DEL, TMP labels; LicenseMgr wires them); the loading panel and the
-        /// popup (inactive); the rig with the screen fade. Start loads Menu.
+        /// popup (inactive); the rig with the screen fade. Start loads Next.
         /// </summary>
         static void Build_License()
         {
@@ -24,7 +27,7 @@ namespace Example
             Rig();
             GameObject canvas = UI("Canvas");
             LicenseMgr mgr = Obj("LicenseMgr", canvas).Add<LicenseMgr>();
-            mgr.sSceneName = "Menu";
+            mgr.sSceneName = Next;
             mgr.textLicense = Tmp("LicenseText", canvas);
             Button B(string name, GameObject parent, UnityEngine.Events.UnityAction onClick, string label, float x, float y)
             {
