@@ -91,6 +91,8 @@ public class ScriptManager : MonoBehaviour
                 {
                     Destroy(sc[i].gameObject);
                 }
+
+                DontDestroyOnLoad(sc[sc.Length - 1].gameObject);
             }
         }
     }

@@ -57,6 +57,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondLessonPickedFromTheMenuPlaysItsStepsToTheEnd()
+        {
+            Enter("Menu");
+            Do("click Canvas/Lesson_41", "wait 16");
+            Assert.Equal("Menu", Player.ActiveScene);
+            Do("click Canvas/Lesson_31");
+            string output = Until("nCurIdx : 4");
+            Assert.Contains("nCurIdx : 2", output);
+            Assert.DoesNotContain("inactive", output);
+            Do("wait 5.5");
+            Assert.Equal("Menu", Player.ActiveScene);
+        }
+
+        [Fact]
         public void Story07_1DoldolBumpsYunseokWhoIsMovedThenTheQuizAnimationFollows()
         {
             Lesson("71", 2);
