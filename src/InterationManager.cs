@@ -85,10 +85,8 @@ public class InterationManager : MonoBehaviour
             txt_answers[i].text = answers[i];
         }
 
-        // The third button is hidden for two-answer quizzes but never shown again here, so a later
-        // three-answer quiz keeps it hidden.
-        if (answers.Length == 2)
-            btnRect[2].gameObject.SetActive(false);
+        // The third button is hidden for two-answer quizzes and shown again for the others.
+        btnRect[2].gameObject.SetActive(answers.Length != 2);
 
         // special2 holds the 1-based number of the correct answer; non-numeric text throws.
         correct = int.Parse(special2);
@@ -171,12 +169,8 @@ public class InterationManager : MonoBehaviour
             callback_f = null;
         }
 
-        if (special1 == "end")
-        {
-            // _isOX is only set true here and never reset, so later OX quizzes also fade out on a
-            // correct answer.
-            _isOX = true;
-        }
+        // Only an OX quiz marked "end" fades out on a correct answer.
+        _isOX = special1 == "end";
 
         // The upper bound is exclusive, so ran is 1, 2 or 3.
         int ran = Random.Range(1, 4);

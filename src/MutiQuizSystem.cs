@@ -75,6 +75,8 @@ public class MultiQuizSystem : MonoBehaviour
             img_O[i].gameObject.SetActive(false);
         }
         img_X.gameObject.SetActive(false);
+        // A close still pending from the previous quiz would hide this one.
+        if (cor_Delay2 != null) { StopCoroutine(cor_Delay2); }
 
 
 
@@ -163,12 +165,13 @@ public class MultiQuizSystem : MonoBehaviour
                 img_Blocking.gameObject.SetActive(true); //지연 후 퀴즈 응답 활성화
                 if (cor_Delay2 != null) { StopCoroutine(cor_Delay2); }
                 cor_Delay2 = ObjDelay(Canvas_multiQuiz, false, 1f);
-                // The callback runs before the canvas closes 1 s later.
+                // The close starts first, so a quiz the callback opens can stop it. The callback
+                // runs before the canvas closes 1 s later.
+                StartCoroutine(cor_Delay2);
                 if (callback_f != null)
                 {
                     callback_f();
                 }
-                StartCoroutine(cor_Delay2);
             }
         }
         else

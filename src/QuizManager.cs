@@ -84,10 +84,7 @@ public class QuizManager : MonoBehaviour
 			txt_answers[i].text = answers[i];
 		}
 
-		if (answers.Length == 2)
-		{
-			btnRect[2].gameObject.SetActive(false);
-		}
+		btnRect[2].gameObject.SetActive(answers.Length != 2);
 
 		correct = int.Parse(special2);
 	}
@@ -159,6 +156,8 @@ public class QuizManager : MonoBehaviour
 		{
 			txt_answers[i].text = answers[i];
 		}
+
+		btnRect[2].gameObject.SetActive(answers.Length != 2);
 
 		SoundNarrPlay(parents_data.parents[quizNum].narr);
 		correct = int.Parse(parents_data.parents[quizNum].special2);
@@ -249,14 +248,14 @@ public class QuizManager : MonoBehaviour
 
 	IEnumerator ItemInOut(GameObject item)
 	{
-		img_Blocking.SetActive(true);
+		img_Blocking_ox.SetActive(true);
 
 		item.transform.localScale = Vector3.zero;
 		item.transform.DOScale(2, fadeTime).SetEase(Ease.OutBounce);
 		yield return new WaitForSeconds(1.25f);
 		item.transform.DOScale(0, fadeTime).SetEase(Ease.InQuad);
 		yield return new WaitForSeconds(0.25f);
-		img_Blocking.SetActive(false);
+		img_Blocking_ox.SetActive(false);
 	}
 
 	IEnumerator ItemsAnimation()

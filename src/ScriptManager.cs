@@ -47,7 +47,8 @@ public class ScriptManager : MonoBehaviour
     bool bLoadScript, bWaiting;
 
     /// <summary>
-    /// Starts at 1, so parents[0] is never played. LoadScript does not reset it.
+    /// Starts at 1, so parents[0] is never played. LoadScript does not reset it; the end of a script
+    /// sets it back to 1.
     /// </summary>
     int nCurIdx = 1;
     /// <summary>
@@ -70,8 +71,8 @@ public class ScriptManager : MonoBehaviour
     ScriptManager[] objs;
 
     /// <summary>
-    /// Only acts in the Menu scene. A lone instance survives scene loads; otherwise every instance
-    /// except the last one found is destroyed.
+    /// Only acts in the Menu scene. This instance survives scene loads; every other instance found is
+    /// destroyed.
     /// </summary>
     void Awake()
     {
@@ -87,12 +88,12 @@ public class ScriptManager : MonoBehaviour
             }
             else
             {
-                for (int i = 0; i < sc.Length - 1; i++)
+                for (int i = 0; i < sc.Length; i++)
                 {
-                    Destroy(sc[i].gameObject);
+                    if (sc[i] != this) Destroy(sc[i].gameObject);
                 }
 
-                DontDestroyOnLoad(sc[sc.Length - 1].gameObject);
+                DontDestroyOnLoad(gameObject);
             }
         }
     }
@@ -105,9 +106,9 @@ public class ScriptManager : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Tab))
         {
-            // Keyboard shortcut for script 51 from step 5. LoadScript ignores it once a script has
-            // been loaded.
-            nCurIdx = 5;
+            // Keyboard shortcut for script 51 from step 5. LoadScript ignores it while a script is
+            // loaded, and the running script keeps its step.
+            if (!bLoadScript) nCurIdx = 5;
             LoadScript("51");
         }
     }
@@ -129,7 +130,7 @@ public class ScriptManager : MonoBehaviour
     {
         // The fade-out starts even when the rest of the call is ignored.
         ScenesManager.GetInstance().FadeOut();
-        // bLoadScript is never cleared in this class, so only the first call loads a script.
+        // bLoadScript is cleared when a script ends, so calls made while one runs are ignored.
         if (bLoadScript) return;
 
         bLoadScript = true;
@@ -465,11 +466,11 @@ public class ScriptManager : MonoBehaviour
                     SoundManager.GetInstance().PlayNarr(scriptor.parents[nCurIdx].narr, true, NextScript);
                     break;
 
-                // special1 holds seconds, parsed with the current culture; bad text throws. The
+                // special1 holds seconds, parsed with the invariant culture; bad text throws. The
                 // local fDelay hides the field of the same name.
                 case ScriptType.Timer:
                     // special1 : Time
-                    float fDelay = float.Parse(scriptor.parents[nCurIdx].special1);
+                    float fDelay = float.Parse(scriptor.parents[nCurIdx].special1, System.Globalization.CultureInfo.InvariantCulture);
                     StartCoroutine(corDelay(fDelay));
                     break;
 
@@ -482,6 +483,8 @@ public class ScriptManager : MonoBehaviour
             yield return new WaitUntil(() => bWaiting);
         }
 
+        bLoadScript = false;
+        nCurIdx = 1;
         ScenesManager.GetInstance().LoadScene("Menu", null);
     }
 

@@ -22,10 +22,15 @@ public class SoundManager : MonoBehaviour
 
     System.Action cbNext;
     IEnumerator cor_narr;
+    /// Set by PauseNarr until the narration plays again, so a paused narration has not ended.
+    bool bNarrPaused;
+
+    [SerializeField] AudioClip clipBgm;
 
     void Awake()
     {
         audioBgm = gameObject.AddComponent<AudioSource>();
+        audioBgm.clip = clipBgm;
         audioNarr = gameObject.AddComponent<AudioSource>();
         audioEffect = gameObject.AddComponent<AudioSource>();
     }
@@ -41,8 +46,7 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Unloads narration and effect assets but clears only the narration dictionary. Effect entries
-    /// stay.
+    /// Unloads narration and effect assets and clears both dictionaries.
     /// </summary>
     public void Init()
     {
@@ -55,6 +59,7 @@ public class SoundManager : MonoBehaviour
 
         loadObjects.Clear();
         dicAudioNarr.Clear();
+        dicAudioEff.Clear();
     }
 
     /// <summary>
@@ -107,8 +112,8 @@ public class SoundManager : MonoBehaviour
 
     IEnumerator WaitForNarr(System.Action callback)
     {
-        // isPlaying is also false after Stop or Pause, so a pause runs the callback as well.
-        yield return new WaitUntil(() => !audioNarr.isPlaying);
+        // isPlaying is also false after Stop or Pause, so a pause is waited out; StopNarr stops the wait.
+        yield return new WaitUntil(() => !audioNarr.isPlaying && !bNarrPaused);
 
         if (callback != null)
         {
@@ -121,20 +126,25 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void PlayNarr()
     {
+        bNarrPaused = false;
         audioNarr.Play();
     }
 
     /// <summary>
     /// A missing key throws before anything plays. With auto false the callback never runs. An
-    /// earlier wait is not stopped, so if its clip was still playing, its callback also runs when
-    /// the new clip ends.
+    /// earlier wait is stopped, so its callback never runs.
     /// </summary>
     public void PlayNarr(string key, bool auto = true, System.Action callback = null)
     {
         Debug.Log("narr key : " + key + ", Exists : " + dicAudioNarr.ContainsKey(key));
         audioNarr.clip = dicAudioNarr[key];
+        bNarrPaused = false;
         audioNarr.Play();
 
+        if (cor_narr != null)
+        {
+            StopCoroutine(cor_narr);
+        }
         cor_narr = WaitForNarr(callback);
         if (auto) StartCoroutine(cor_narr);
     }
@@ -158,6 +168,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void PauseNarr()
     {
+        bNarrPaused = true;
         audioNarr.Pause();
     }
 

@@ -113,6 +113,17 @@ namespace Tests
             const string S = ";call SoundManager SoundManager.";
             See(S + "LoadEffect 51" + S + "PlayEffect fire_alarm", "SoundManager: playing fire_alarm");
             See(S + "AllStop", "!fire_alarm");
+
+            // A script's narration load drops its effects too, so they load again.
+            Assert.DoesNotContain("error", Do((S + "LoadNarr 51" + S + "LoadEffect 51").Split(';')));
+
+            // A new narration replaces the earlier wait: only its own callback runs.
+            string ended = "";
+            global::SoundManager.GetInstance().PlayNarr("na_51_08", true, () => ended += "08");
+            Do("wait 0.5");
+            global::SoundManager.GetInstance().PlayNarr("na_51_02", true, () => ended += "02");
+            Do("wait 2");
+            Assert.Equal("02", ended);
         }
     }
 }

@@ -40,13 +40,17 @@ namespace Tests
             Assert.True(Obj(Ray).activeSelf);
             Assert.True(Obj("PauseMenu").transform.position == Obj("Canvas").transform.position + new Vector3(0, 0.7f, 0.2f));
 
-            Do("ovr Two RTouch", "wait 0.1");
+            string log = Do("ovr Two RTouch", "wait 0.1");
             string resumed = Show();
             Assert.Contains("time scale 1", resumed);
             Assert.Contains(narr, resumed);
             Assert.False(Obj(Ray).activeSelf);
-            Do("wait 0.5");
+            log += Do("wait 0.5");
             Assert.False(Shown(Menu));
+
+            // The paused narration has not ended: its step ends a second after it plays out.
+            Assert.DoesNotContain("nCurIdx : 3", log + Do("wait 0.8"));
+            Assert.Contains("nCurIdx : 3", Do("wait 1"));
         }
 
         [Fact]

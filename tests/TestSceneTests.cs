@@ -14,6 +14,10 @@ namespace Tests
             Assert.Contains("Canvas/Quiz/Question: \"화재가 발생 했어요! 불이 난 것을 발견하면 어떻게 해야 할까요?\"", Show());
             Assert.Contains("Canvas/Quiz/Answer2/Text: \"불이야! 하고 큰소리로 외쳐요.\"", Show());
             Assert.False(Obj("Canvas/Quiz/Answer3").activeSelf);
+            bool answered = false;
+            InteractionControl.GetInstance().CallQuiz("q", "a|b|c", "3", 0, () => answered = true);
+            Do("wait 0.1", "click Canvas/Quiz/Answer3");
+            Assert.True(answered);
             Do("click TestUI/Btn2", "wait 1");
             Assert.Contains("Canvas/OX/Question: \"화재신고 전화 번호는 911이다.\"", Show());
             Assert.False(Obj("Canvas/Quiz").activeSelf);
@@ -26,6 +30,16 @@ namespace Tests
             Do("click TestUI/Btn3_on", "wait 1.2");
             Assert.Contains("Canvas/Dialogue: alpha 1", Show());
             Assert.DoesNotContain("Canvas/Dialogue/Text", Show());
+        }
+
+        [Fact]
+        public void AMultiQuizOpenedByTheLastOnesCallbackStaysOpen()
+        {
+            Enter("Test");
+            InteractionControl.GetInstance().CallMultiQuiz("q1", "a|b|c|d", "1", 0,
+                () => InteractionControl.GetInstance().CallMultiQuiz("q2", "a|b|c|d", "2", 0, null));
+            Do("wait 0.1", "click Canvas/MultiQuiz/Panel/Grid/Choice1", "wait 1.5");
+            Assert.Contains("Canvas/MultiQuiz/Panel/Question: \"q2\"", Show());
         }
 
         [Fact]
