@@ -51,6 +51,7 @@ public class Interation_02Trans : MonoBehaviour
     [SerializeField] Collider[] head_col;
 
     IEnumerator cor_delay;
+    IEnumerator cor_notic;
 
 
 
@@ -373,14 +374,18 @@ public class Interation_02Trans : MonoBehaviour
         canvas_notic.SetActive(true);
         int str = msg.Length;
         txt_notic.text = "";
+        // An earlier notice's animation and tweens stop, so they cannot shrink or hide this one.
+        if (cor_notic != null) { StopCoroutine(cor_notic); }
+        img_notic.DOKill();
+        txt_notic.DOKill();
         // Zero-duration fade hides the text instantly before the panel grows.
         txt_notic.DOFade(0, 0);
         img_notic.sizeDelta = new Vector2(0,260);
-        StartCoroutine(NoticAni(str * 100, msg));
+        cor_notic = NoticAni(str * 100, msg);
+        StartCoroutine(cor_notic);
     }
     /// <summary>
-    /// Total run is about 6.8 s; a new notice within that time starts a second coroutine that will
-    /// close the canvas of the first.
+    /// Total run is about 6.8 s; a new notice within that time stops this one and starts its own.
     /// </summary>
     IEnumerator NoticAni(int endvalue, string msg) {
         yield return new WaitForSeconds(0.5f);

@@ -20,6 +20,8 @@ public class SystemMsg : MonoBehaviour
 
     public static SystemMsg _instance;
 
+    IEnumerator cor_notic;
+
     public static SystemMsg GetInstance()
     {
         if (_instance == null)
@@ -37,10 +39,15 @@ public class SystemMsg : MonoBehaviour
         int textlen = msg.Length;
 
         txt_notic.text = "";
+        // An earlier notice's animation and tweens stop, so they cannot shrink or hide this one.
+        if (cor_notic != null) { StopCoroutine(cor_notic); }
+        img_notic.DOKill();
+        txt_notic.DOKill();
         // Resets to zero width and transparent text so every notice starts from the same state.
         txt_notic.DOFade(0f, 0);
         img_notic.sizeDelta = new Vector2(0f, 260f);
-        StartCoroutine(NoticAni(textlen, msg));
+        cor_notic = NoticAni(textlen, msg);
+        StartCoroutine(cor_notic);
     }
 
 
