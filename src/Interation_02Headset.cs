@@ -103,11 +103,11 @@ public class Interation_02Headset : MonoBehaviour
                 // steady gaze.
                 gauze.fillAmount += (1 / gauzeTime) * Time.deltaTime;
 
-                // The gauge is not reset on success, so these actions repeat each frame while the
-                // gaze stays on target.
+                // The gauge is reset on success, so these actions run once per full gauge.
                 if (gauze.fillAmount >= 1)
                 {
                     Debug.Log("성공");
+                    gauze.fillAmount = 0;
                     
                     sc_tarns.SoundEFT(0);
                     sc_tarns.SoundAnswer(0);
@@ -187,6 +187,7 @@ public class Interation_02Headset : MonoBehaviour
     }
     void OnTriggerExit(Collider col)
     {
+        isRaise = false;
         gauze.fillAmount = 0;
         Canvas_clock.gameObject.SetActive(false);
     }
@@ -201,6 +202,7 @@ public class Interation_02Headset : MonoBehaviour
             // Disabling this collider ends the trigger so the callback fires only once.
             col.enabled = false;
             isRaise = false;
+            gauze.fillAmount = 0;
             Canvas_clock.gameObject.SetActive(false);
 
             sc_tarns.callbackFunction();
