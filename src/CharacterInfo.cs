@@ -153,7 +153,7 @@ public class CharacterInfo : MultiSceneUtil
             }
             else
             {
-                anim.playbackTime = frame;
+                anim.Play(name, -1, frame);
             }
                 
        }            
