@@ -27,7 +27,7 @@ public class IRBControl : MonoBehaviour
         int i = 0;
         foreach (IRButton btn in arrButtons)
         {
-            btn.SetData(arrText[i++], string.Empty, PlayAni);
+            btn.SetData(arrText[i++], btn.aniClip, PlayAni);
         }
         StartCoroutine(DoInteraction(callback));
     }
