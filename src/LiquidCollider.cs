@@ -33,9 +33,10 @@ public class LiquidCollider : MonoBehaviour
     {
         Debug.DrawRay(transform.position, transform.up * 10, Color.red);
 
-        if (Physics.Raycast(transform.position, transform.up, out rayHit))
+        // A ray that hits nothing while pouring stops the water as a hit on anything else does.
+        if (Physics.Raycast(transform.position, transform.up, out rayHit) || particle_liquid.isPlaying)
         {
-            if (rayHit.collider.gameObject.tag == "Interactable")
+            if (rayHit.collider != null && rayHit.collider.gameObject.tag == "Interactable")
             {
                 if (!particle_liquid.isPlaying)
                 {
