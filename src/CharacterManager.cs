@@ -83,6 +83,8 @@ public class CharacterManager : MonoBehaviour
                 // number onto CharacterName, so both enums must keep the same order.
                 Enum.TryParse(obj.name, out CharacterEngName charenum);
                 CharacterName tmp = (CharacterName)charenum;
+                // A marker for a character that is not in the map is skipped.
+                if (GetCharacter(tmp.ToString()) == null) continue;
                 Transform character = GetCharacter(tmp.ToString()).transform;
                 character.gameObject.SetActive(false);
                 character.transform.localPosition = obj.transform.localPosition;
@@ -109,6 +111,7 @@ public class CharacterManager : MonoBehaviour
 
     public void PlayAnimation(string anino, Action callback)
     {
+        aniEvent = null;
         foreach (CharacterInfo character in FindObjectsOfType<CharacterInfo>())
         {
             aniEvent += character.SetAnimation;

@@ -69,7 +69,7 @@ public class FireExtinguisher : CommonInteract
         // With bUseAngle, release forces the local z angle to fObjectAngle.
         if (bUseAngle)
         {
-            Quaternion q = transform.localRotation;
+            Vector3 q = transform.localRotation.eulerAngles;
             transform.localRotation = Quaternion.Euler(q.x, q.y, fObjectAngle);
         }
 

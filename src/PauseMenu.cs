@@ -134,7 +134,7 @@ public class PauseMenu : MonoBehaviour
         PointableCanvas_pause.SetActive(false);
         Pause_Menu.gameObject.SetActive(false);
 
-        Pause_Menu.blocksRaycasts = true;
+        Pause_Menu.blocksRaycasts = false;
     }
 
     /// <summary>

@@ -38,8 +38,7 @@ public class PopupImg : MonoBehaviour
         if (callback != null) callback();
     }
     /// <summary>
-    /// This path hides only the popup, not this object, unlike PopDelay, and calls the callback
-    /// without a null check.
+    /// Like PopDelay, this path hides the popup and this object before calling the callback.
     /// </summary>
     IEnumerator imagesTurn(int special1, int childNum ,System.Action callback)
     {
@@ -49,6 +48,8 @@ public class PopupImg : MonoBehaviour
             PopUpImgs[special1].transform.GetChild(i).gameObject.SetActive(false);
         }
         PopUpImgs[special1].SetActive(false);
-        callback();
+        this.gameObject.SetActive(false);
+
+        if (callback != null) callback();
     }
 }

@@ -35,10 +35,11 @@ public class SafetyPopup : MonoBehaviour
     {
         objScreen.SetActive(false);
         objBtn.SetActive(false);
-        // The callback is invoked before being cleared, so a callback that reopens the popup with
-        // a new callback loses it.
-        _callback?.Invoke();
+        // The callback is cleared before it runs, so a callback that reopens the popup with a new
+        // callback keeps it.
+        Action callback = _callback;
         _callback = null;
+        callback?.Invoke();
 
     }
 
