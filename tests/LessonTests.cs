@@ -92,6 +92,8 @@ namespace Tests
             Assert.Equal(158.2, Obj("MinJi").transform.eulerAngles.y, 1);
             Assert.Equal(201.8, Obj("Teacher").transform.eulerAngles.y, 1);
             Assert.Equal(3, Obj("Teacher").GetComponent<Animator>().parameters["nAniNo"]);
+            Do(C.Substring(1) + "PlayAniAtFrame_5 A_51_Point 15");
+            Assert.Contains("MinJi: animator A_51_Point 0.25", Show());
         }
 
         [Fact]
@@ -104,6 +106,16 @@ namespace Tests
             See("wait 6.5", "Notice/Text: \"불이 나면", "!Popup");
             Assert.Equal("25", See("wait 2.5"));
             Assert.Equal("26", See("wait 0.7"));
+        }
+
+        [Fact]
+        public void ASecondNoticeIsNotCutShortByTheFirst()
+        {
+            Enter("51");
+            Do("call SystemMsg SystemMsg.Notic_pop 첫째", "wait 4", "call SystemMsg SystemMsg.Notic_pop 둘째", "wait 1.5");
+            Assert.Contains("Notice/Text: \"둘째\"", Show());
+            Do("wait 3.4");
+            Assert.DoesNotContain("Notice", Show());
         }
 
         [Fact]

@@ -122,11 +122,13 @@ namespace Tests
             Assert.False(On("Knee/Blood"));
         }
 
-        [Fact]
-        public void TurningTheBottleAwayStopsTheWaterAndStartsTheCountAgain()
+        [Theory]
+        [InlineData("120 0 0")]
+        [InlineData("0 0 0")]
+        public void TurningTheBottleAwayStopsTheWaterAndStartsTheCountAgain(string away)
         {
             Lesson("72", 3);
-            Do("turn WaterBottle 180 0 0", "wait 2", "turn WaterBottle 120 0 0", "wait 0.1");
+            Do("turn WaterBottle 180 0 0", "wait 2", "turn WaterBottle " + away, "wait 0.1");
             Assert.DoesNotContain("WaterBottle", Show());
             Assert.Equal(0, Obj("Gauge").GetComponent<Image>().fillAmount);
             Assert.DoesNotContain("성공", Do("turn WaterBottle 180 0 0", "wait 2"));

@@ -115,6 +115,8 @@ namespace Tests
             Assert.Contains("playing answer_correct", Show());
             Do("wait 1.1");
             Assert.Contains("playing car_drive", Show());
+            Do("wait 2");
+            Assert.Contains("Canvas_notic/Text: \"자동차가", Show());
         }
 
         [Fact]
@@ -184,6 +186,15 @@ namespace Tests
             Assert.False(On("IRBControl/Panel"));
             Do("wait 1.7");
             Assert.Contains("\"잘했어요!", Show());
+        }
+
+        [Fact]
+        public void IRBControlTextFormKeepsEachButtonsClip()
+        {
+            Reach(7);
+            Do("call IRBControl IRBControl.Setting 왼쪽|오른쪽|손 -", "click IRBControl/Panel/Button2");
+            Assert.Contains("Model: animator A_0202_LookRight", Show());
+            Assert.Contains("Button2/Label: \"오른쪽\"", Show());
         }
     }
 }
