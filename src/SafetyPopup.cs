@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Single popup. Its callback runs once on close and is then cleared.
+/// Single popup. Its callback is cleared on close and then runs once.
 /// </summary>
 public class SafetyPopup : MonoBehaviour
 {
