@@ -385,7 +385,7 @@ public class Interation_02Trans : MonoBehaviour
         StartCoroutine(cor_notic);
     }
     /// <summary>
-    /// Total run is about 6.8 s; a new notice within that time stops this one and starts its own.
+    /// Total run is about 5.8 s; a new notice within that time stops this one and starts its own.
     /// </summary>
     IEnumerator NoticAni(int endvalue, string msg) {
         yield return new WaitForSeconds(0.5f);
