@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Single popup. Its callback runs once on close and is then cleared.
+/// Single popup. Its callback is cleared on close and then runs once.
 /// </summary>
 public class SafetyPopup : MonoBehaviour
 {
@@ -35,10 +35,11 @@ public class SafetyPopup : MonoBehaviour
     {
         objScreen.SetActive(false);
         objBtn.SetActive(false);
-        // The callback is invoked before being cleared, so a callback that reopens the popup with
-        // a new callback loses it.
-        _callback?.Invoke();
+        // The callback is cleared before it runs, so a callback that reopens the popup with a new
+        // callback keeps it.
+        Action callback = _callback;
         _callback = null;
+        callback?.Invoke();
 
     }
 
