@@ -100,8 +100,8 @@ public class IRBControl : MonoBehaviour
 
     public void CheckFinish()
     {
-        int value = (nCurCount);
-        int max = (nRepeat * arrButtons.Length);
+        int value = nCurCount;
+        int max = nRepeat * arrButtons.Length;
     }
 
 }

@@ -68,8 +68,6 @@ public class Interation_02Headset : MonoBehaviour
             if (Physics.Raycast(viewpos, viewdir, out hit, distance, whatIsTarget))
             {
                 Debug.Log(hit.transform.gameObject.name);
-                GameObject hitObj = hit.collider.gameObject;
-
                 Debug.Log(hit.transform.gameObject.name);
 
                 if (!Canvas_clock.gameObject.activeSelf)

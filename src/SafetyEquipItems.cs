@@ -12,9 +12,8 @@ public class SafetyEquipItems : MonoBehaviour
 
     private void Awake()
     {
-        // GetComponentsInChildren already returns an array, so the cast never changes the result.
-        rays = gameObject.GetComponentsInChildren<RayInteractable>() as RayInteractable[];
-        interactGView = gameObject.GetComponentsInChildren<InteractableGroupView>() as InteractableGroupView[];
+        rays = gameObject.GetComponentsInChildren<RayInteractable>();
+        interactGView = gameObject.GetComponentsInChildren<InteractableGroupView>();
 
         SetObject(false);
     }

@@ -15,7 +15,7 @@ public class SafetyMissionMgr : MonoBehaviour
     private static SafetyMissionMgr _instance;
     public SafetyEquipItems[] safetyItems;
     public SafetyEquip[] character;
-    int nCurrentNum = new int();
+    int nCurrentNum;
 
     public int nClearChar;
     /// <summary>

@@ -121,7 +121,7 @@ namespace DG.Tweening
             To(target, () => get().eulerAngles, v => set(Quaternion.Euler(v)), end, duration, (a, b, e) =>
             {
                 Vector3 d = b - a;
-                for (int i = 0; i < 3; i++) d[i] = (float)(((d[i] % 360) + 540) % 360 - 180);
+                for (int i = 0; i < 3; i++) d[i] = ((d[i] % 360) + 540) % 360 - 180;
                 return a + d * e;
             });
 
