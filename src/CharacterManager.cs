@@ -59,8 +59,8 @@ public class CharacterManager : MonoBehaviour
     public void BatchCharacter(string tag, Action callback)
     {
         Debug.Log("Call BatchCharacter");
-        GameObject[] objnez = GameObject.FindGameObjectsWithTag(tag);
-        foreach (GameObject obj in objnez)
+        GameObject[] markers = GameObject.FindGameObjectsWithTag(tag);
+        foreach (GameObject obj in markers)
         {
             if (obj.name.Equals("OVRCameraRig"))
             {
@@ -82,10 +82,10 @@ public class CharacterManager : MonoBehaviour
                 // A name that fails to parse leaves the default enum value. The value is cast by
                 // number onto CharacterName, so both enums must keep the same order.
                 Enum.TryParse(obj.name, out CharacterEngName charenum);
-                CharacterName tmp = (CharacterName)charenum;
+                CharacterName charName = (CharacterName)charenum;
                 // A marker for a character that is not in the map is skipped.
-                if (GetCharacter(tmp.ToString()) == null) continue;
-                Transform character = GetCharacter(tmp.ToString()).transform;
+                if (GetCharacter(charName.ToString()) == null) continue;
+                Transform character = GetCharacter(charName.ToString()).transform;
                 character.gameObject.SetActive(false);
                 character.transform.localPosition = obj.transform.localPosition;
                 character.transform.localRotation = obj.transform.localRotation;

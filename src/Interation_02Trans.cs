@@ -268,10 +268,10 @@ public class Interation_02Trans : MonoBehaviour
         cor_delay = DelayRay(0.5f);
         StartCoroutine(cor_delay);
     }
-    IEnumerator DelayRay(float narrLen)
+    IEnumerator DelayRay(float delay)
     {
         ControllerRayInteractor.SetActive(false);
-        yield return new WaitForSeconds(narrLen);
+        yield return new WaitForSeconds(delay);
         ControllerRayInteractor.SetActive(true);
     }
 
@@ -372,7 +372,7 @@ public class Interation_02Trans : MonoBehaviour
     /// </summary>
     void Notic_pop(string msg) {
         canvas_notic.SetActive(true);
-        int str = msg.Length;
+        int textlen = msg.Length;
         txt_notic.text = "";
         // An earlier notice's animation and tweens stop, so they cannot shrink or hide this one.
         if (cor_notic != null) { StopCoroutine(cor_notic); }
@@ -381,7 +381,7 @@ public class Interation_02Trans : MonoBehaviour
         // Zero-duration fade hides the text instantly before the panel grows.
         txt_notic.DOFade(0, 0);
         img_notic.sizeDelta = new Vector2(0,260);
-        cor_notic = NoticAni(str * 100, msg);
+        cor_notic = NoticAni(textlen * 100, msg);
         StartCoroutine(cor_notic);
     }
     /// <summary>

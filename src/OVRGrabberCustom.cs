@@ -8,12 +8,12 @@ using UnityEngine;
 public class OVRGrabberCustom : OVRGrabber
 {
     public GameObject objMesh;
-    private OVRGrabbableCustom tmpChild;
+    private OVRGrabbableCustom redirectedChild;
     /// <summary>
     /// -1 means no redirected grab is pending; otherwise it holds the instance ID of the parent
-    /// grabbed through tmpChild.
+    /// grabbed through redirectedChild.
     /// </summary>
-    private int tmpIntance = -1;
+    private int redirectedParentId = -1;
 
     // Awake is called when the script instance is being loaded.
     protected override void Awake()
@@ -132,9 +132,9 @@ public class OVRGrabberCustom : OVRGrabber
             closestGrabbable = child.parent;
             closestGrabbableCollider = child.parentColl;
             closestGrabbable.enabled = true;
-            tmpChild = child;
+            redirectedChild = child;
             // Lets GrabEnd disable the parent only when the released object is this same parent.
-            tmpIntance = child.parent.GetInstanceID();
+            redirectedParentId = child.parent.GetInstanceID();
             child.HideHover();
         }
 #endregion
@@ -245,14 +245,14 @@ public class OVRGrabberCustom : OVRGrabber
         if (m_grabbedObj != null)
         {
 #region Remake Logic
-            if(tmpChild != null)
+            if(redirectedChild != null)
             {
                 // Only releasing the redirected parent disables it and clears the pending state.
-                if(m_grabbedObj.GetInstanceID() == tmpIntance)
+                if(m_grabbedObj.GetInstanceID() == redirectedParentId)
                 {
                     m_grabbedObj.enabled = false;
-                    tmpChild = null;
-                    tmpIntance = -1;
+                    redirectedChild = null;
+                    redirectedParentId = -1;
                 }
                 
             }

@@ -96,8 +96,8 @@ public class QuizManager : MonoBehaviour
 
 	void LoadJson()
 	{
-		var wish_list = Resources.Load("51/51");
-		parents_data = JsonUtility.FromJson<ParentsDataArray>((wish_list as TextAsset).text);
+		var ta = Resources.Load("51/51");
+		parents_data = JsonUtility.FromJson<ParentsDataArray>((ta as TextAsset).text);
 	}
 
 	void initQuiz()
